@@ -441,7 +441,7 @@ public class HomeScene : MonoBehaviour {
 				if (response.error == string.Empty) {
 
 					string notification = string.Empty;
-					for (int i = 1; i < response.data.items.Count; i++) {
+					for (int i = 0; i < response.data.items.Count; i++) {
 						notification += " ##  " + response.data.items [i].notification;
 					}
 					if (notification == string.Empty)
