@@ -68,6 +68,25 @@ public class JobTests : AppTest
 		Assert.Equal("asha@example.in", Scripts.registrationScript.txtLoginEmail.text);
 	}
 
+	/// <summary>
+	/// The three checks of a password form (Forgot or Change), each with its message, then the change.
+	/// </summary>
+	static void ChecksThenChangesPassword(string form, Text error, string noEmail, UserData user)
+	{
+		Click(form + "Submit");
+		Assert.Equal(noEmail, error.text);
+		Type(form + "Email", user.emailid);
+		Type(form + "Password", "1234567");
+		Click(form + "Submit");
+		Assert.Equal("Password should be 8 characters long.", error.text);
+		Type(form + "Password", "12345678");
+		Click(form + "Submit");
+		Assert.Equal("Confirm password and password should be same.", error.text);
+		Type(form + "Confirm", "12345678");
+		Click(form + "Submit");
+		Assert.Equal(("Password changed successfully", "12345678"), (error.text, user.password));
+	}
+
 	[Fact]
 	public void ForgotPasswordChecksTheFormThenChangesThePassword()
 	{
@@ -75,19 +94,7 @@ public class JobTests : AppTest
 		server.users.Add(user);
 		Click("Login");
 		Click("ForgotPassword");
-		Click("ForgotSubmit");
-		Assert.Equal("Please enter email id for forgot password.", Scripts.registrationScript.txtForgotError.text);
-		Type("ForgotEmail", "asha@example.in");
-		Type("ForgotPassword", "short");
-		Click("ForgotSubmit");
-		Assert.Equal("Password should be 8 characters long.", Scripts.registrationScript.txtForgotError.text);
-		Type("ForgotPassword", "newpassword");
-		Type("ForgotConfirm", "newpasswort");
-		Click("ForgotSubmit");
-		Assert.Equal("Confirm password and password should be same.", Scripts.registrationScript.txtForgotError.text);
-		Type("ForgotConfirm", "newpassword");
-		Click("ForgotSubmit");
-		Assert.Equal(("Password changed successfully", "newpassword"), (Scripts.registrationScript.txtForgotError.text, user.password));
+		ChecksThenChangesPassword("Forgot", Scripts.registrationScript.txtForgotError, "Please enter email id for forgot password.", user);
 	}
 
 	[Fact]
@@ -95,18 +102,7 @@ public class JobTests : AppTest
 	{
 		UserData user = LogIn();
 		Click("ChangePassword");
-		Click("ChangeSubmit");
-		Assert.Equal("Please enter email id for change password.", Scripts.registrationScript.txtChangeError.text);
-		Type("ChangeEmail", user.emailid);
-		Type("ChangePassword", "1234567");
-		Click("ChangeSubmit");
-		Assert.Equal("Password should be 8 characters long.", Scripts.registrationScript.txtChangeError.text);
-		Type("ChangePassword", "12345678");
-		Click("ChangeSubmit");
-		Assert.Equal("Confirm password and password should be same.", Scripts.registrationScript.txtChangeError.text);
-		Type("ChangeConfirm", "12345678");
-		Click("ChangeSubmit");
-		Assert.Equal(("Password changed successfully", "12345678"), (Scripts.registrationScript.txtChangeError.text, user.password));
+		ChecksThenChangesPassword("Change", Scripts.registrationScript.txtChangeError, "Please enter email id for change password.", user);
 	}
 
 	[Fact]

@@ -206,11 +206,10 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture;
-		public Rect rect;
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite { texture = texture, rect = rect };
+			return new Sprite { texture = texture };
 		}
 	}
 
@@ -232,20 +231,19 @@ namespace UnityEngine
 	{
 	}
 
+	// No sound device here: playing does nothing.
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float pitch = 1f;
-		public bool loop, isPlaying;
+		public bool loop;
 
 		public void Play()
 		{
-			isPlaying = true;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
 		}
 	}
 
