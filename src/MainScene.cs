@@ -122,7 +122,7 @@ public static class MainScene {
 		home.specialIssuesScrollContent = Obj("Content", Obj("Viewport", Obj("Scroll", specialHolder)));
 
 		GameObject settingsPopup = settings.settingsPopup = screen("settings", "home");
-		sceneManager.allScreens[sceneManager.allScreens.Count - 1].showAsPopup = true;
+		sceneManager.GetScreen("settings").showAsPopup = true;
 		GameObject settingsContent = settings.scrollContentSettingPopup = Obj("Content", Obj("Panel", settingsPopup));
 		settings.soundOn = Btn("SoundOn", settingsContent, "Sound: on", settings.SetSoundOnOff).gameObject;
 		settings.soundOff = Btn("SoundOff", settingsContent, "Sound: off", settings.SetSoundOnOff).gameObject;
