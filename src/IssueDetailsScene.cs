@@ -16,7 +16,6 @@ public class IssueDetailsScene : MonoBehaviour {
 	public GameObject pagesScrollContent, pageTemplate, downloadMoreTemplate;
 	public Image imgPage;
 
-	private List<GameObject> pages = new List<GameObject>();
 	private List<IssueDetails> pageDetails = new List<IssueDetails>();
 	private GameObject downloadMoreButton;
 
@@ -32,10 +31,7 @@ public class IssueDetailsScene : MonoBehaviour {
 		if (downloadMoreButton != null)
 			Destroy(downloadMoreButton);
 		if (page == 1) {
-			for (int i = 0; i < pages.Count; i++) {
-				Destroy(pages[i]);
-			}
-			pages.Clear();
+			ConfigStatics.sceneScript.DestroyChildElements(pagesScrollContent.transform);
 			pageDetails.Clear();
 		}
 
@@ -58,7 +54,6 @@ public class IssueDetailsScene : MonoBehaviour {
 					g.GetComponent<IssueListDetails>().page = page + i - 1;
 					StartCoroutine(ConfigStatics.scriptHolder.homeSceneScript.GetTextures2(response.pages[i].pageimagethumburl, g.transform.GetChild(0).gameObject, -1, null));
 					g.SetActive(true);
-					pages.Add(g);
 					pageDetails.Add(response.pages[i]);
 				}
 
