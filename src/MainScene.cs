@@ -45,7 +45,7 @@ public static class MainScene {
 		GameObject templates = Obj("Templates", null, false);
 
 		GameObject s = screen("splash", "no");
-		Label("Title", s, "Dravezo Solvilio E-Magazine");
+		Label("Title", s, "E-Magazine");
 
 		s = screen("signup_login", "");
 		registration.txtRegisterButton = Label("Label", Btn("Register", s, null, registration.ShowRegistrationScreen).gameObject, "Register");

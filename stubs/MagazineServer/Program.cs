@@ -1,3 +1,4 @@
+// Small working replacement of the magazine's web API, not the real server: starts it on a port.
 using System;
 using System.Threading;
 

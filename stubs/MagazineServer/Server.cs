@@ -1,3 +1,4 @@
+// Small working replacement of the magazine's web API, not the real server: answers its requests.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
