@@ -308,8 +308,7 @@ public static class MainScene {
 	/// </summary>
 	static GameObject ListRow(string name, GameObject parent)
 	{
-		Button b = Row(name, parent);
-		Label("Label", b.gameObject);
+		Button b = Btn(name, parent, "", null);
 		b.onClick.AddListener(b.gameObject.AddComponent<ScrollListText>().SetTextBoxesOnClick);
 		return b.gameObject;
 	}
