@@ -245,7 +245,9 @@ public class RegistrationScene : MonoBehaviour
         txtLoginError.text = string.Empty;
         txtLoginError.gameObject.SetActive(true);
         ConfigStatics.sceneScript.ShowMessagePopup("Processing", false);
-        WWW www = new WWW(ConfigStatics.ServerIP + "remgt=505&emailid=" + WWW.EscapeURL(txtLoginEmail.text) + "&password=" + WWW.EscapeURL(txtLoginPassword.text));
+        WWWForm postForm = new WWWForm();
+        postForm.AddField("password", txtLoginPassword.text);
+        WWW www = new WWW(ConfigStatics.ServerIP + "remgt=505&emailid=" + WWW.EscapeURL(txtLoginEmail.text), postForm);
       
         yield return www;
         txtDebug.text = www.text;
@@ -361,7 +363,9 @@ public class RegistrationScene : MonoBehaviour
     {
         txtForgotError.text = string.Empty;
         ConfigStatics.sceneScript.ShowMessagePopup("Processing", false);
-        WWW www = new WWW(ConfigStatics.ServerIP + "remgt=121&emailid=" + WWW.EscapeURL(txtForgotEmail.text) + "&newpass=" + WWW.EscapeURL(txtForgotPassword.text));
+        WWWForm postForm = new WWWForm();
+        postForm.AddField("newpass", txtForgotPassword.text);
+        WWW www = new WWW(ConfigStatics.ServerIP + "remgt=121&emailid=" + WWW.EscapeURL(txtForgotEmail.text), postForm);
         yield return www;
         ConfigStatics.sceneScript.HideMessagePopup();
         txtForgotError.gameObject.SetActive(true);
@@ -422,7 +426,9 @@ public class RegistrationScene : MonoBehaviour
 
         txtChangeError.text = string.Empty;
         ConfigStatics.sceneScript.ShowMessagePopup("Processing", false);
-        WWW www = new WWW(ConfigStatics.ServerIP + "remgt=121&emailid=" + WWW.EscapeURL(txtChangeEmail.text) + "&newpass=" + WWW.EscapeURL(txtChangePassword.text));
+        WWWForm postForm = new WWWForm();
+        postForm.AddField("newpass", txtChangePassword.text);
+        WWW www = new WWW(ConfigStatics.ServerIP + "remgt=121&emailid=" + WWW.EscapeURL(txtChangeEmail.text), postForm);
         yield return www;
         ConfigStatics.sceneScript.HideMessagePopup();
         txtChangeError.gameObject.SetActive(true);

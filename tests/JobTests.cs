@@ -62,6 +62,7 @@ public class JobTests : AppTest
 		Type("LoginPassword", "longpassword");
 		Click("LoginSubmit");
 		Assert.Equal("home", Screen);
+		Assert.DoesNotContain(server.requests, url => url.Contains("password"));
 		Click("Logout");
 		Launch();
 		Click("Login");
@@ -71,7 +72,7 @@ public class JobTests : AppTest
 	/// <summary>
 	/// The three checks of a password form (Forgot or Change), each with its message, then the change.
 	/// </summary>
-	static void ChecksThenChangesPassword(string form, Text error, string noEmail, UserData user)
+	void ChecksThenChangesPassword(string form, Text error, string noEmail, UserData user)
 	{
 		Click(form + "Submit");
 		Assert.Equal(noEmail, error.text);
@@ -85,6 +86,7 @@ public class JobTests : AppTest
 		Type(form + "Confirm", "12345678");
 		Click(form + "Submit");
 		Assert.Equal(("Password changed successfully", "12345678"), (error.text, user.password));
+		Assert.DoesNotContain(server.requests, url => url.Contains("12345678"));
 	}
 
 	[Fact]

@@ -38,6 +38,8 @@ public class Server {
 	public Store data;
 	public List<UserData> users = new List<UserData>();
 	public Dictionary<string, List<Enquiry>> enquiries = new Dictionary<string, List<Enquiry>>(), likes = new Dictionary<string, List<Enquiry>>();
+	// The addresses asked for, as a web server's access log keeps them.
+	public List<string> requests = new List<string>();
 
 	byte[] png;
 	HttpListener listener;
@@ -82,6 +84,7 @@ public class Server {
 
 	void Serve (HttpListenerContext context) {
 		HttpListenerRequest request = context.Request;
+		requests.Add(request.RawUrl);
 		string path = request.Url.AbsolutePath;
 		if (path.StartsWith("/images/")) {
 			Send(context, png, "image/png");
