@@ -218,6 +218,7 @@ public class RegistrationScene : MonoBehaviour
             }
             else
             {
+                ConfigStatics.sceneScript.HideMessagePopup();
                 txtError.text = response.error;
                 txtError.gameObject.SetActive(true);
             }
@@ -500,10 +501,10 @@ public class RegistrationScene : MonoBehaviour
         wwwform.AddField("state", txtChangeProfileState.transform.parent.name);
         wwwform.AddField("city", txtChangeProfileCity.transform.parent.name);
         wwwform.AddField("pincode", txtChangeProfilePincode.text);
-        WWW www = new WWW(ConfigStatics.ServerIP + "?remgt=631&emailid=" + WWW.EscapeURL(txtChangeProfileMailId.text), wwwform);
+        WWW www = new WWW(ConfigStatics.ServerIP + "remgt=631&emailid=" + WWW.EscapeURL(txtChangeProfileMailId.text), wwwform);
         yield return www;
         ConfigStatics.sceneScript.HideMessagePopup();
-        txtChangeError.gameObject.SetActive(true);
+        txtChangeProfileError.gameObject.SetActive(true);
         if (www.error == null)
         {
             XmlSerializer serializervch = new XmlSerializer(typeof(Response));

@@ -38,7 +38,7 @@ public class RuleTests : AppTest
 		server.users.Add(new UserData { user_id = "1", emailid = "asha@example.in", password = "longpassword" });
 		Click("Register");
 		Click("RegisterCity");
-		Assert.Equal("Unknown state.", Scripts.registrationScript.txtError.text);
+		Assert.Equal(("Unknown state.", null), (Scripts.registrationScript.txtError.text, Message));
 		Type("RegisterEmail", "asha@example.in");
 		Type("RegisterPassword", "otherpassword");
 		Click("RegisterSubmit");
