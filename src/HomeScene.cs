@@ -44,7 +44,7 @@ public class HomeScene : MonoBehaviour {
 
 	void Start()
 	{
-		notificationStartPos = txtNotificationBar.transform.position;
+		notificationStartPos = txtNotificationBar.GetComponent<RectTransform> ().anchoredPosition3D;
 	}
 
 
@@ -215,8 +215,12 @@ public class HomeScene : MonoBehaviour {
 
 			if (response.error == string.Empty) {
 				StartCoroutine (ShowIssues (response.issues));
+			} else {
+				ConfigStatics.sceneScript.ShowMessagePopup (response.error, true);
 			}
 
+		} else {
+			ConfigStatics.sceneScript.ShowMessagePopup (www.error, true);
 		}
 	}
 
@@ -282,7 +286,7 @@ public class HomeScene : MonoBehaviour {
 					XmlSerializer xmlSerializer2 = new XmlSerializer (typeof(AllGamesBase.Response));
 					AllGamesBase.Response response2 = (AllGamesBase.Response)xmlSerializer.Deserialize (new System.IO.StringReader (www_yearList.text));
 
-					if (response2.error == string.Empty)
+					if (response2.error == string.Empty && response2.issues.Count > 0)
 					{
 						for(int i=0;i<response2.issues.Count;i++)
 						{
@@ -314,7 +318,7 @@ public class HomeScene : MonoBehaviour {
 				ConfigStatics.sceneScript.ShowScreen ("home",false);
 				adsScrollContent.GetComponent<RectTransform>().anchoredPosition3D=Vector3.zero;
 				StartCoroutine (ScrollNotificationBar ());
-				StartCoroutine (ScrollAds ());
+				StartCoroutine ("ScrollAds");
 				StartCoroutine (ShowIssues (response.issues));
 
 			} else {
@@ -370,10 +374,10 @@ public class HomeScene : MonoBehaviour {
 			yield break;
 		}
 
-		Texture2D t=new Texture2D(www2.texture.width, www2.texture.height,TextureFormat.ARGB32,false);
+		Texture2D t=new Texture2D(2, 2,TextureFormat.ARGB32,false);
 		t.LoadImage (www2.bytes);
 
-		Sprite img = Sprite.Create (www2.texture, new Rect (0, 0, www2.texture.width, www2.texture.height), new Vector2 (0, 0), 100);
+		Sprite img = Sprite.Create (t, new Rect (0, 0, t.width, t.height), new Vector2 (0, 0), 100);
 		if (ti == 0) {
 
 		}
@@ -470,6 +474,7 @@ public class HomeScene : MonoBehaviour {
 				yield return null;
 			}
 			txtNotificationBar.GetComponent<RectTransform> ().anchoredPosition3D = notificationStartPos;
+			yield return null;
 
 		}
 
@@ -520,7 +525,8 @@ public class HomeScene : MonoBehaviour {
             txtLoadingStatus.gameObject.SetActive(false);
 			break;
 		case "issues":
-			StartCoroutine (ScrollAds ());
+			StopCoroutine ("ScrollAds");
+			StartCoroutine ("ScrollAds");
                  txtLoadingStatus.gameObject.SetActive(true);
 			break;
 		}

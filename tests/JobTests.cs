@@ -116,8 +116,13 @@ public class JobTests : AppTest
 		Assert.Equal(new[] { "December 01, 2016", "October 30, 2016", "August 15, 2016", "June 05, 2016", "April 15, 2016", "January 14, 2016" },
 			Texts(home.issuesScrollContent, 0));
 		Assert.All(home.issues, row => Assert.Equal(160, row.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite.texture.height));
+		Assert.All(home.issues, row => Assert.Same(row.GetComponent<IssueListDetails>().issue.texture, row.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite.texture));
 		Assert.Equal("2016", Scripts.fullScreenScroll.txtTargets[2].text);
 		Assert.Equal(" ##  New edition of December 2016 is out now. ##  Send your enquiries and likes to the parties on each page.", home.txtNotificationBar.text);
+		// Choosing the issues tab again scrolls the ads by one at a time still.
+		Click("IssuesTab");
+		Host.Wait(5.5f);
+		Assert.Equal(-320, home.adsScrollContent.GetComponent<RectTransform>().anchoredPosition3D.x);
 	}
 
 	[Fact]

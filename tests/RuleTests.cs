@@ -46,6 +46,14 @@ public class RuleTests : AppTest
 	}
 
 	[Fact]
+	public void HomeOffersTheYearsSinceTheFirstWhenTheServerHasNoIssues()
+	{
+		server.data.editions.Clear();
+		LogIn();
+		Assert.Equal(DateTime.Now.Year.ToString(), Scripts.fullScreenScroll.txtTargets[2].text);
+	}
+
+	[Fact]
 	public void AnUnreachableServerAsksToCheckTheConnection()
 	{
 		Launch("http://nohost.invalid/emazineapi.php?");

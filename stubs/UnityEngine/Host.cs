@@ -19,6 +19,7 @@ namespace UnityEngine
 		{
 			public MonoBehaviour owner;
 			public IEnumerator body;
+			public string name;
 			public int frame;
 			public float time;
 		}
@@ -218,12 +219,17 @@ namespace UnityEngine
 			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body, string name = null)
 		{
-			Routine r = new Routine { owner = owner, body = body };
+			Routine r = new Routine { owner = owner, body = body, name = name };
 			routines.Add(r);
 			Resume(r);
 			return new Coroutine();
+		}
+
+		internal static void StopCoroutines(MonoBehaviour owner, string name)
+		{
+			routines.RemoveAll(r => r.owner == owner && r.name == name);
 		}
 
 		// Runs a routine to its next yield: null and WWW resume on the next frame, WaitForSeconds

@@ -142,7 +142,13 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			return StartCoroutine((IEnumerator)method.Invoke(this, value == null ? null : new[] { value }));
+			return Host.StartCoroutine(this, (IEnumerator)method.Invoke(this, value == null ? null : new[] { value }), methodName);
+		}
+
+		// Stops this behaviour's coroutines that were started by this method name.
+		public void StopCoroutine(string methodName)
+		{
+			Host.StopCoroutines(this, methodName);
 		}
 
 		public static void print(object message)
