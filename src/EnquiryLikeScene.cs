@@ -85,7 +85,11 @@ public class EnquiryLikeScene : MonoBehaviour {
 
 				ConfigStatics.sceneScript.ShowScreen(screen, false);
 				ConfigStatics.sceneScript.HideMessagePopup();
+			} else {
+				ConfigStatics.sceneScript.ShowMessagePopup(response.error, true);
 			}
+		} else {
+			ConfigStatics.sceneScript.ShowMessagePopup(www.error, true);
 		}
 	}
 
@@ -149,7 +153,7 @@ public class EnquiryLikeScene : MonoBehaviour {
 			if (response.error == string.Empty) {
 				// Checked again because another call may have cached this page during the yield.
 				if (partyDetails.Find(x => (x.issue_id == id && x.page == page)) == null) {
-					partyDetails.Add(new PartyDetails(IssueListDetails.currentIssueDetails.id, response.pageDetails, page));
+					partyDetails.Add(new PartyDetails(id, response.pageDetails, page));
 					switch (screen) {
 					case "enquiry":
 						if (EnquirySubjects.Count == 0) {
@@ -172,7 +176,11 @@ public class EnquiryLikeScene : MonoBehaviour {
 					ConfigStatics.sceneScript.HideMessagePopup();
 					ConfigStatics.sceneScript.ShowScreen(screen, false);
 				}
+			} else {
+				ConfigStatics.sceneScript.ShowMessagePopup(response.error, true);
 			}
+		} else {
+			ConfigStatics.sceneScript.ShowMessagePopup(www.error, true);
 		}
 	}
 

@@ -54,6 +54,23 @@ public class RuleTests : AppTest
 	}
 
 	[Fact]
+	public void AFailedPartyOrSubjectRequestIsShown()
+	{
+		LogIn();
+		OpenPage("5");
+		Click("Enquiry");
+		Host.PressEscape();
+		server.Stop();
+		Click("Like");
+		Assert.StartsWith("Connection refused", Message);
+		Click("OK");
+		Host.PressEscape();
+		Click("4");
+		Click("Enquiry");
+		Assert.StartsWith("Connection refused", Message);
+	}
+
+	[Fact]
 	public void AnUnreachableServerAsksToCheckTheConnection()
 	{
 		Launch("http://nohost.invalid/emazineapi.php?");
