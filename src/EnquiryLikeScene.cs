@@ -253,10 +253,10 @@ public class EnquiryLikeScene : MonoBehaviour {
 
 		ConfigStatics.sceneScript.ShowMessagePopup("Loading...", false);
 
-		// Only the message is escaped with EscapeDataString, because it is the free-text field.
+		// The ids are sent as they are; the email and the free-text message are escaped.
 		WWW www = new WWW(ConfigStatics.ServerIP + "remgt=611&eno=" + id + "&pno=" + (page + 1) 
 		                  + "&prtid=" + txtLikeParty.transform.parent.name 
-		                  + "&e=" + ManagePlayerPrefs.GetPlayerPrefsString("email_id") 
+		                  + "&e=" + WWW.EscapeURL(ManagePlayerPrefs.GetPlayerPrefsString("email_id")) 
 		                  + "&subject=" + txtLikeSubject.transform.parent.name
 		                  + "&message=" + System.Uri.EscapeDataString(txtLikeMessage.text));
 		yield return www;
@@ -291,7 +291,7 @@ public class EnquiryLikeScene : MonoBehaviour {
 
 		WWW www = new WWW(ConfigStatics.ServerIP + "remgt=511&eno=" + id + "&pno=" + (page + 1) 
 		                  + "&prtid=" + txtEnquiryParty.transform.parent.name 
-		                  + "&e=" + ManagePlayerPrefs.GetPlayerPrefsString("email_id") 
+		                  + "&e=" + WWW.EscapeURL(ManagePlayerPrefs.GetPlayerPrefsString("email_id")) 
 		                  + "&subject=" + txtEnquirySubject.transform.parent.name
 		                  + "&message=" + System.Uri.EscapeDataString(txtEnquiryMessage.text));
 		yield return www;
@@ -449,7 +449,7 @@ public class EnquiryLikeScene : MonoBehaviour {
 		// An empty user_id means the profile has not been loaded. It is looked up by the stored
 		// email and then cached.
 		if (ConfigStatics.user_id == string.Empty) {
-			WWW www = new WWW(ConfigStatics.ServerIP + "remgt=721&emailid=" + ManagePlayerPrefs.GetPlayerPrefsString("email_id"));
+			WWW www = new WWW(ConfigStatics.ServerIP + "remgt=721&emailid=" + WWW.EscapeURL(ManagePlayerPrefs.GetPlayerPrefsString("email_id")));
 			yield return www;
 			if (www.error == null) {
 				XmlSerializer serializer = new XmlSerializer(typeof(Response));
