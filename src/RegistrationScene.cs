@@ -163,11 +163,13 @@ public class RegistrationScene : MonoBehaviour
                 else
                 {
                     ConfigStatics.sceneScript.ShowMessagePopup(response.error, true);
+                    yield break;
                 }
             }
             else
             {
                 ConfigStatics.sceneScript.ShowMessagePopup(www.error, true);
+                yield break;
             }
         }
         else

@@ -74,6 +74,9 @@ public class RuleTests : AppTest
 	public void AnUnreachableServerAsksToCheckTheConnection()
 	{
 		Launch("http://nohost.invalid/emazineapi.php?");
+		Click("Register");
+		Assert.Equal("Please check your internet connection !", Message);
+		Click("OK");
 		Click("Login");
 		Click("LoginSubmit");
 		Assert.Equal("Could not resolve host: nohost.invalid", Scripts.registrationScript.txtLoginError.text);
