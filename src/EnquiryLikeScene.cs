@@ -339,7 +339,7 @@ public class EnquiryLikeScene : MonoBehaviour {
 				// Kept so that ShowEnquiryLikeDetails can index it by the row id set below.
 				likes = response.likes;
 				for (int i = 0; i < response.likes.Count; i++) {
-					GameObject gobj = Instantiate(likeEnquiryListTemplate) as GameObject;
+					GameObject gobj = Instantiate(likeEnquiryListTemplate);
 					gobj.transform.SetParent(likeScrollContent.transform);
 					gobj.transform.localScale = Vector3.one;
 
@@ -361,7 +361,7 @@ public class EnquiryLikeScene : MonoBehaviour {
 					// A separator goes between rows but not after the last one, so 3 likes give 5
 					// children.
 					if (i < response.likes.Count -1) {
-						GameObject gSeperator = Instantiate(ConfigStatics.scriptHolder.fullScreenScroll.seperatorTemplate) as GameObject;
+						GameObject gSeperator = Instantiate(ConfigStatics.scriptHolder.fullScreenScroll.seperatorTemplate);
 						gSeperator.transform.SetParent(likeScrollContent.transform);
 						gSeperator.transform.localScale = Vector3.one;
 						gSeperator.SetActive(true);
@@ -398,7 +398,7 @@ public class EnquiryLikeScene : MonoBehaviour {
 			if (response.error == string.Empty) {
 				enquiries = response.enquiries;
 				for (int i = 0; i < response.enquiries.Count; i++) {
-					GameObject gobj = Instantiate(likeEnquiryListTemplate) as GameObject;
+					GameObject gobj = Instantiate(likeEnquiryListTemplate);
 					gobj.transform.SetParent(enquiryScrollContent.transform);
 					gobj.transform.localScale = Vector3.one;
 
@@ -413,7 +413,7 @@ public class EnquiryLikeScene : MonoBehaviour {
 					gobj.GetComponent<EnquiryLikeListDetails>().isEnquiry = true;
 
 					if (i < response.enquiries.Count -1) {
-						GameObject gSeperator = Instantiate(ConfigStatics.scriptHolder.fullScreenScroll.seperatorTemplate) as GameObject;
+						GameObject gSeperator = Instantiate(ConfigStatics.scriptHolder.fullScreenScroll.seperatorTemplate);
 						gSeperator.transform.SetParent(enquiryScrollContent.transform);
 						gSeperator.transform.localScale = Vector3.one;
 						gSeperator.SetActive(true);

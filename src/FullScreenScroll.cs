@@ -102,7 +102,7 @@ public class FullScreenScroll : MonoBehaviour {
 		int j = 0;
 		// Rows appear in the dictionary's enumeration order.
 		foreach (KeyValuePair<string, string> kvp in dictWays) {
-			GameObject gobj = Instantiate(inst) as GameObject;
+			GameObject gobj = Instantiate(inst);
 			
 			gobj.transform.GetChild(0).GetComponent<Text>().text = kvp.Value;
 			gobj.GetComponent<ScrollListText>().myText = kvp.Value;
@@ -124,7 +124,7 @@ public class FullScreenScroll : MonoBehaviour {
 
 			// A separator goes after every row except the last, so 4 entries give 7 children.
 			if (j < dictWays.Count -1) {
-				GameObject gSeperator = Instantiate(seperatorTemplate) as GameObject;
+				GameObject gSeperator = Instantiate(seperatorTemplate);
 				gSeperator.transform.SetParent(tr);
 				gSeperator.transform.localScale = Vector3.one;
 				

@@ -61,7 +61,7 @@ public class HomeScene : MonoBehaviour {
 
 		for (int i=0;i<issuesList.Count;i++)
 		{
-			GameObject g = Instantiate (issueTemplate) as GameObject;
+			GameObject g = Instantiate (issueTemplate);
 			float width = g.transform.GetChild (0).GetComponent<RectTransform> ().rect.width;
 			float height = g.transform.GetChild (0).GetComponent<RectTransform> ().rect.height;
 
@@ -171,7 +171,7 @@ public class HomeScene : MonoBehaviour {
             if (!isSpecialIssue)
                 continue;
 
-			GameObject g = Instantiate (issueTemplate) as GameObject;
+			GameObject g = Instantiate (issueTemplate);
 			Texture2D t = texture;
 			float width = g.transform.GetChild (0).GetComponent<RectTransform> ().rect.width;
 			float height = g.transform.GetChild (0).GetComponent<RectTransform> ().rect.height;
@@ -265,7 +265,7 @@ public class HomeScene : MonoBehaviour {
 					
 					string url=ConfigStatics.ServerIP + "remgt=1021&filename="+response.ads[i].imageurl;
 
-					GameObject g = Instantiate (adTemplate) as GameObject;
+					GameObject g = Instantiate (adTemplate);
 					float width = adsScrollContent.GetComponent<RectTransform> ().rect.width;
 					float height = adsScrollContent.GetComponent<RectTransform> ().rect.height;
 

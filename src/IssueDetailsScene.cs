@@ -45,7 +45,7 @@ public class IssueDetailsScene : MonoBehaviour {
 			Response response = (Response)serializer.Deserialize(new StringReader(www.text));
 			if (response.error == string.Empty) {
 				for (int i = 0; i < response.pages.Count; i++) {
-					GameObject g = Instantiate(pageTemplate) as GameObject;
+					GameObject g = Instantiate(pageTemplate);
 					g.transform.SetParent(pagesScrollContent.transform);
 					g.transform.localScale = Vector3.one;
 					g.transform.GetChild(1).GetComponent<Text>().text = "Page " + (page + i);
@@ -58,7 +58,7 @@ public class IssueDetailsScene : MonoBehaviour {
 				}
 
 				if (pageDetails.Count > 0 && pageDetails.Count < pageDetails[0].pagecount) {
-					downloadMoreButton = Instantiate(downloadMoreTemplate) as GameObject;
+					downloadMoreButton = Instantiate(downloadMoreTemplate);
 					downloadMoreButton.transform.SetParent(pagesScrollContent.transform);
 					downloadMoreButton.transform.localScale = Vector3.one;
 					downloadMoreButton.GetComponent<DownloadMorePages>().nextPage = pageDetails.Count + 1;
