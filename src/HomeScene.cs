@@ -62,25 +62,19 @@ public class HomeScene : MonoBehaviour {
 		for (int i=0;i<issuesList.Count;i++)
 		{
 			GameObject g = Instantiate (issueTemplate);
-			float width = g.transform.GetChild (0).GetComponent<RectTransform> ().rect.width;
-			float height = g.transform.GetChild (0).GetComponent<RectTransform> ().rect.height;
-
 
 			txtLoadingStatus.text = "Loading issues : " + (i + 1) + "/" + issuesList.Count;
 
             if(isTest && i >= 1)
                 continue;
 
-            Texture2D texture = null;
             if (issuesList[i].texture == null)
             {
-                string url = ConfigStatics.ServerIP + "remgt=1021&filename=" + issuesList[i].thumburl;
                 StartCoroutine(GetTextures2(issuesList[i].thumburl, g.transform.GetChild(0).GetChild(0).gameObject, -1, issuesList[i], null));
             }
             else
             {
-                texture = issuesList[i].texture;
-                Texture2D t = texture;
+                Texture2D t = issuesList[i].texture;
                 g.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0, 0));
             }
 
@@ -146,12 +140,6 @@ public class HomeScene : MonoBehaviour {
 		GC.Collect ();
 
 		for (int i = 0; i < iss.Count; i++) {
-			
-			Texture2D texture = null;
-				texture = iss[i].texture;
-
-
-
 			string[] dateTimeOfEdition = iss [i].DATEOFEDITIONS.Split (" ".ToCharArray ());
 			string issueYear = dateTimeOfEdition [0].Split ("-".ToCharArray ()) [0];
             string[] dateOfEdition = dateTimeOfEdition[0].Split("-".ToCharArray());
@@ -172,9 +160,7 @@ public class HomeScene : MonoBehaviour {
                 continue;
 
 			GameObject g = Instantiate (issueTemplate);
-			Texture2D t = texture;
-			float width = g.transform.GetChild (0).GetComponent<RectTransform> ().rect.width;
-			float height = g.transform.GetChild (0).GetComponent<RectTransform> ().rect.height;
+			Texture2D t = iss[i].texture;
 
             if(t!=null)
 				g.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0, 0));
@@ -200,8 +186,6 @@ public class HomeScene : MonoBehaviour {
 	public IEnumerator GetIssuesByYear(string year)
 	{
 		ConfigStatics.sceneScript.ShowMessagePopup ("Loading ...",false);
-		WWWForm postForm = new WWWForm ();
-
 		WWW www = new WWW (ConfigStatics.ServerIP + "remgt=111&ilistyear=" + year);
 
 		yield return www;
@@ -242,13 +226,9 @@ public class HomeScene : MonoBehaviour {
 	public IEnumerator GetHomePageDetails()
 	{
 		ConfigStatics.sceneScript.ShowMessagePopup (string.Empty,false);
-		WWWForm postForm = new WWWForm ();
-		
 		WWW www = new WWW (ConfigStatics.ServerIP + "remgt=111");
 
 		yield return www;
-
-		Color[] cArr = { Color.black, Color.white, Color.cyan };
 
 		if (www.error == null) {
 			ConfigStatics.PrintIt (www.text);
@@ -257,17 +237,12 @@ public class HomeScene : MonoBehaviour {
 			AllGamesBase.Response response = (AllGamesBase.Response)xmlSerializer.Deserialize (new System.IO.StringReader (www.text));
 
 			if (response.error == string.Empty) {
-				int cntColor = 0, ti=0;
 				for (int i = 0; i < response.ads.Count;i++) {
 	
                     if (isTest && i >= 1)
                         continue;
 					
-					string url=ConfigStatics.ServerIP + "remgt=1021&filename="+response.ads[i].imageurl;
-
 					GameObject g = Instantiate (adTemplate);
-					float width = adsScrollContent.GetComponent<RectTransform> ().rect.width;
-					float height = adsScrollContent.GetComponent<RectTransform> ().rect.height;
 
 					StartCoroutine (GetTextures2(response.ads [i].imageurl, g.transform.GetChild (0).gameObject, i,null));
 					ads.Add (g);
@@ -283,7 +258,6 @@ public class HomeScene : MonoBehaviour {
 
 				if (www_yearList.error==null)
 				{
-					XmlSerializer xmlSerializer2 = new XmlSerializer (typeof(AllGamesBase.Response));
 					AllGamesBase.Response response2 = (AllGamesBase.Response)xmlSerializer.Deserialize (new System.IO.StringReader (www_yearList.text));
 
 					if (response2.error == string.Empty && response2.issues.Count > 0)
@@ -431,7 +405,6 @@ public class HomeScene : MonoBehaviour {
 	IEnumerator ScrollNotificationBar()
 	{
 		if (txtNotificationBar.text.Trim ().Length == 0) {
-			WWWForm postForm = new WWWForm ();		
 			WWW www = new WWW (ConfigStatics.ServerIP + "remgt=1022");
 
 			yield return www;
@@ -462,10 +435,7 @@ public class HomeScene : MonoBehaviour {
 			}
 
 		}
-		bool flag = true;
-	 	float xValue =notificationEndPos.transform.position.x*-1f;
-		xValue += xValue / 8f;
-		while (flag) {
+		while (true) {
 			while (notificationEndPos.transform.position.x > txtNotificationBar.transform.parent.position.x) {
 				Vector3 currentNotificationPosition = txtNotificationBar.GetComponent<RectTransform>().anchoredPosition3D;
 				Vector3 defaultNotificationPosition = txtNotificationBar.GetComponent<RectTransform>().anchoredPosition3D;
