@@ -409,10 +409,9 @@ public class SceneManager : MonoBehaviour
 	{
 		// Only finds buttons that are active at call time. Each call adds one more listener to
 		// each button.
-		Button[] temp = FindObjectsOfType<Button>();
-		foreach (var e in temp)
+		foreach (Button button in FindObjectsOfType<Button>())
 		{
-			e.onClick.AddListener(delegate ()
+			button.onClick.AddListener(delegate ()
 			{
 				PlaySound("button");
 			});
@@ -433,8 +432,7 @@ public class SceneManager : MonoBehaviour
 		ShowScreen("splash");
 		// The splash screen stays up for one second before the login check runs.
 		yield return new WaitForSeconds(1);
-		var registerationScript = ConfigStatics.scriptHolder.registrationScript;
-		registerationScript.CheckLoginOnLoad();
+		ConfigStatics.scriptHolder.registrationScript.CheckLoginOnLoad();
 	}
 	
 	/// <summary>
@@ -469,10 +467,9 @@ public class SceneManager : MonoBehaviour
 	}
 	public IEnumerator WaitForAnimationEnd(string buttonName)
 	{
-		float reduceLength = 0f;
 		// The animation must contain a clip named "buttonclick". Only "SettingsButton" triggers a
 		// follow-up action after the clip.
-		yield return new WaitForSeconds(buttonAnimation["buttonclick"].length - reduceLength);
+		yield return new WaitForSeconds(buttonAnimation["buttonclick"].length);
 		buttonAnimation.gameObject.SetActive(false);
 		switch (buttonName)
 		{

@@ -100,8 +100,7 @@ public class ConfigStatics : MonoBehaviour {
 	public static string FormatDate(string str){
 		string[] strarr = str.Split ("-".ToCharArray ());
 		string[] monthsArr = new string[12] {"January","February","March","April","May","June","July","August","September","October","November","December"};
-		string returnstr = monthsArr[int.Parse (strarr [1]) - 1 ] + " "+strarr[2]+", "+strarr [0];
-		return returnstr;
+		return monthsArr[int.Parse (strarr [1]) - 1 ] + " "+strarr[2]+", "+strarr [0];
 	}
 
 	public static void PrintIt(object str){
