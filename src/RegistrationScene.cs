@@ -140,8 +140,8 @@ public class RegistrationScene : MonoBehaviour
             yield return www;
             if (www.error == null)
             {
-                XmlSerializer serializervch = new XmlSerializer(typeof(Response));
-                Response response = (Response)serializervch.Deserialize(new StringReader(www.text));
+                XmlSerializer xmlSerializer = new XmlSerializer(typeof(Response));
+                Response response = (Response)xmlSerializer.Deserialize(new StringReader(www.text));
                 if (response.error == string.Empty)
                 {
                     for (int i = 0; i < response.data.items.Count; i++)
@@ -193,8 +193,8 @@ public class RegistrationScene : MonoBehaviour
         yield return www;
         if (www.error == null)
         {
-            XmlSerializer serializervch = new XmlSerializer(typeof(ResponseCities));
-            ResponseCities response = (ResponseCities)serializervch.Deserialize(new StringReader(www.text));
+            XmlSerializer xmlSerializer = new XmlSerializer(typeof(ResponseCities));
+            ResponseCities response = (ResponseCities)xmlSerializer.Deserialize(new StringReader(www.text));
             if (response.error == string.Empty)
             {
                 for (int i = 0; i < response.cities.Count; i++)
@@ -257,8 +257,8 @@ public class RegistrationScene : MonoBehaviour
         ConfigStatics.sceneScript.HideMessagePopup();
         if (www.error == null)
         {
-            XmlSerializer serializervch = new XmlSerializer(typeof(Response));
-            Response response = (Response)serializervch.Deserialize(new StringReader(www.text));
+            XmlSerializer xmlSerializer = new XmlSerializer(typeof(Response));
+            Response response = (Response)xmlSerializer.Deserialize(new StringReader(www.text));
             if (response.error == string.Empty)
             {
                 txtLoginError.text = string.Empty;
@@ -300,8 +300,8 @@ public class RegistrationScene : MonoBehaviour
         txtDebug.text = www.text;
         if (www.error == null)
         {
-            XmlSerializer serializervch = new XmlSerializer(typeof(Response));
-            Response response = (Response)serializervch.Deserialize(new StringReader(www.text));
+            XmlSerializer xmlSerializer = new XmlSerializer(typeof(Response));
+            Response response = (Response)xmlSerializer.Deserialize(new StringReader(www.text));
             if (response.error == string.Empty)
             {
                 txtError.text = string.Empty;
@@ -374,8 +374,8 @@ public class RegistrationScene : MonoBehaviour
         txtForgotError.gameObject.SetActive(true);
         if (www.error == null)
         {
-            XmlSerializer serializervch = new XmlSerializer(typeof(Response));
-            Response response = (Response)serializervch.Deserialize(new StringReader(www.text));
+            XmlSerializer xmlSerializer = new XmlSerializer(typeof(Response));
+            Response response = (Response)xmlSerializer.Deserialize(new StringReader(www.text));
             if (response.error == string.Empty)
             {
                 txtForgotError.text = "Password changed successfully";
@@ -437,8 +437,8 @@ public class RegistrationScene : MonoBehaviour
         txtChangeError.gameObject.SetActive(true);
         if (www.error == null)
         {
-            XmlSerializer serializervch = new XmlSerializer(typeof(Response));
-            Response response = (Response)serializervch.Deserialize(new StringReader(www.text));
+            XmlSerializer xmlSerializer = new XmlSerializer(typeof(Response));
+            Response response = (Response)xmlSerializer.Deserialize(new StringReader(www.text));
             if (response.error == string.Empty)
             {
                 txtChangeError.text = "Password changed successfully";
@@ -509,8 +509,8 @@ public class RegistrationScene : MonoBehaviour
         txtChangeProfileError.gameObject.SetActive(true);
         if (www.error == null)
         {
-            XmlSerializer serializervch = new XmlSerializer(typeof(Response));
-            Response response = (Response)serializervch.Deserialize(new StringReader(www.text));
+            XmlSerializer xmlSerializer = new XmlSerializer(typeof(Response));
+            Response response = (Response)xmlSerializer.Deserialize(new StringReader(www.text));
             if (response.error == string.Empty)
             {
                 txtChangeProfileError.text = "Profile updated successfully";
