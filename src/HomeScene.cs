@@ -75,7 +75,7 @@ public class HomeScene : MonoBehaviour {
             else
             {
                 Texture2D t = issuesList[i].texture;
-                g.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0, 0));
+                g.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.zero);
             }
 
             
@@ -163,7 +163,7 @@ public class HomeScene : MonoBehaviour {
 			Texture2D t = iss[i].texture;
 
             if(t!=null)
-				g.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0, 0));
+				g.transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), Vector2.zero);
 			
 			g.transform.GetChild (1).GetChild (0).GetComponent<Text> ().text = ConfigStatics.FormatDate (dateTimeOfEdition [0]);
 			g.transform.GetChild (1).GetChild (1).GetComponent<Text> ().text = "Click To Read The Complete Edition of " + ConfigStatics.FormatDate (dateTimeOfEdition [0]) + ". Please Send Your Enquiries and Likes";
@@ -330,7 +330,7 @@ public class HomeScene : MonoBehaviour {
 		if (tobeSaved != null) {
 			tobeSaved.texture = t;
 		}
-		Sprite img = Sprite.Create (t, new Rect (0, 0, t.width, t.height), new Vector2 (0, 0), 100);
+		Sprite img = Sprite.Create (t, new Rect (0, 0, t.width, t.height), Vector2.zero, 100);
 		if (ti == 0) {
 			planeObj.renderer.material.mainTexture = t;	
 			testImg.sprite = img;
@@ -351,7 +351,7 @@ public class HomeScene : MonoBehaviour {
 		Texture2D t=new Texture2D(2, 2,TextureFormat.ARGB32,false);
 		t.LoadImage (www2.bytes);
 
-		Sprite img = Sprite.Create (t, new Rect (0, 0, t.width, t.height), new Vector2 (0, 0), 100);
+		Sprite img = Sprite.Create (t, new Rect (0, 0, t.width, t.height), Vector2.zero, 100);
 		if (ti == 0) {
 
 		}

@@ -103,7 +103,7 @@ public class RegistrationScene : MonoBehaviour
     {
         txtLoginButton.color = new Color(0, 194f / 255f, 221f / 255f);
         txtRegisterButton.color = new Color(50f / 255f, 50f / 255f, 50f / 255f);
-        imgCurrentSelection.transform.localScale = new Vector3(1, 1, 1);
+        imgCurrentSelection.transform.localScale = Vector3.one;
         txtLoginPassword.text = string.Empty;
         txtLoginEmail.text = string.Empty;
         txtLoginError.text = string.Empty;

@@ -449,7 +449,7 @@ public class SceneManager : MonoBehaviour
 	{
 		// One shared animation object is moved under the clicked button and centred on it.
 		buttonAnimation.gameObject.transform.SetParent(mybutton.transform);
-		buttonAnimation.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
+		buttonAnimation.gameObject.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
 		Vector2 offsetMax = Vector2.zero, offsetMin = Vector2.zero;
 		if (currentScreen.screen_name == "home")
 		{
