@@ -258,19 +258,19 @@ public class HomeScene : MonoBehaviour {
 
 				if (www_yearList.error==null)
 				{
-					AllGamesBase.Response response2 = (AllGamesBase.Response)xmlSerializer.Deserialize (new System.IO.StringReader (www_yearList.text));
+					AllGamesBase.Response yearListResponse = (AllGamesBase.Response)xmlSerializer.Deserialize (new System.IO.StringReader (www_yearList.text));
 
-					if (response2.error == string.Empty && response2.issues.Count > 0)
+					if (yearListResponse.error == string.Empty && yearListResponse.issues.Count > 0)
 					{
-						for(int i=0;i<response2.issues.Count;i++)
+						for(int i=0;i<yearListResponse.issues.Count;i++)
 						{
-							yearsList.Add(response2.issues[i].year);
+							yearsList.Add(yearListResponse.issues[i].year);
 						}
                         yearsList.Reverse();
 					}
 					else
 					{
-                        AddDefaultIssueYear(response2.issues);
+                        AddDefaultIssueYear(yearListResponse.issues);
 					}
                     FullScreenScroll.currentIssueYear = yearsList[0];
 				}
@@ -308,13 +308,13 @@ public class HomeScene : MonoBehaviour {
 
 	IEnumerator GetTextures(string url, GameObject g, int ti,float width,float height,AllGamesBase.Item tobeSaved )
 	{
-		WWW www2 = new WWW(url);
-		yield return www2;
+		WWW www = new WWW(url);
+		yield return www;
 
 		XmlSerializer xmlSerializer = new XmlSerializer (typeof(AllGamesBase.Response));
-		AllGamesBase.Response response = (AllGamesBase.Response)xmlSerializer.Deserialize (new System.IO.StringReader (www2.text));
+		AllGamesBase.Response response = (AllGamesBase.Response)xmlSerializer.Deserialize (new System.IO.StringReader (www.text));
 	
-		if(www2.error!=null)
+		if(www.error!=null)
 		{
 			yield break;
 		}
@@ -341,15 +341,15 @@ public class HomeScene : MonoBehaviour {
 
 	public IEnumerator GetTextures2(string url, GameObject g, int ti, AllGamesBase.Item tobeSaved,List<Texture2D> tosave=null)
 	{
-		var www2 = new WWW (url);
-		yield return www2;
-		if(www2.error!=null)
+		var www = new WWW (url);
+		yield return www;
+		if(www.error!=null)
 		{
 			yield break;
 		}
 
 		Texture2D t=new Texture2D(2, 2,TextureFormat.ARGB32,false);
-		t.LoadImage (www2.bytes);
+		t.LoadImage (www.bytes);
 
 		Sprite img = Sprite.Create (t, new Rect (0, 0, t.width, t.height), Vector2.zero, 100);
 		if (ti == 0) {
